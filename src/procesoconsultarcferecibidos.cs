@@ -128,7 +128,7 @@ namespace GeneXus.Programs {
             // 9th; the next run on the 11th queries from the 9th to the 11th.
             AV17FechaHasta = DateTimeUtil.DAdd( Gx_date, -(1));
             AV24FechaHastaStr = context.localUtil.DToC( AV17FechaHasta, 2, "/");
-            new prcsetempresaparametro(context ).execute(  (short)AV8EmpresaId,  "FechaUlimoCFERec",  AV24FechaHastaStr) ;
+            new prcsetempresaparametro(context ).execute(  AV8EmpresaId,  "FechaUlimoCFERec",  AV24FechaHastaStr) ;
          }
          else
          {
