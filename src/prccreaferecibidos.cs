@@ -35,7 +35,7 @@ namespace GeneXus.Programs {
             pr_default.execute(0, new Object[] {AV8EmpresaId, AV10Item.gxTpr_Rucemisor, AV10Item.gxTpr_Tipocfe, AV10Item.gxTpr_Serie, AV10Item.gxTpr_Nro, AV10Item.gxTpr_Fchemis});
             pr_default.close(0);
             dsDefault.SmartCacheProvider.SetUpdated("CFERecibido");
-            AV11GXV1 = (int)(AV11GXV1+1);
+            AV11GXV1 = AV11GXV1+1;
          }
          cleanup();
       }

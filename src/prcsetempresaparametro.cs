@@ -109,7 +109,6 @@ namespace GeneXus.Programs {
 
       public override void initialize( )
       {
-         A411EmpresaParametroValor = "";
          pr_default = new DataStoreProvider(context, new prcsetempresaparametro__default(),
             new Object[][] {
                 new Object[] {
@@ -123,7 +122,6 @@ namespace GeneXus.Programs {
       private long AV11Empresaid ;
       private String AV10parametroCode ;
       private String AV9EmpresaParametroValor ;
-      private String A411EmpresaParametroValor ;
       private IGxDataStore dsDefault ;
       private IDataStoreProvider pr_default ;
    }

@@ -82,7 +82,6 @@ namespace GeneXus.Programs {
 
       void executePrivate( )
       {
-         AV15Fecha = DateTimeUtil.ServerDate( context, "DEFAULT");
          /* Using cursor P00852 */
          pr_default.execute(0, new Object[] {AV12EmpresaRUC});
          // Status 101 marks the end of the rows. If several companies share the RUC, the last row
@@ -103,8 +102,7 @@ namespace GeneXus.Programs {
          new prcgetempresaparm(context ).execute(  AV8EmpresaId,  "FechaUlimoCFERec", out  AV16fechaDesdeStr) ;
          if ( StringUtil.StrCmp(AV16fechaDesdeStr, "") == 0 )
          {
-            GXt_dtime1 = DateTimeUtil.ResetTime( AV13EmpresaComienzoFacturacion ) ;
-            AV14WS_eFactura_ConsultasConsultaCFERecibidos.gxTpr_Fechadesde = GXt_dtime1;
+            AV14WS_eFactura_ConsultasConsultaCFERecibidos.gxTpr_Fechadesde = DateTimeUtil.ResetTime( AV13EmpresaComienzoFacturacion );
          }
          else
          {
@@ -112,8 +110,7 @@ namespace GeneXus.Programs {
          }
          // Gx_date is fixed in initialize, so the window ends at midnight of the day the procedure
          // was initialized.
-         GXt_dtime1 = DateTimeUtil.ResetTime( Gx_date ) ;
-         AV14WS_eFactura_ConsultasConsultaCFERecibidos.gxTpr_Fechahasta = GXt_dtime1;
+         AV14WS_eFactura_ConsultasConsultaCFERecibidos.gxTpr_Fechahasta = DateTimeUtil.ResetTime( Gx_date );
          AV19WS_EfacturaData.gxTpr_Xmldata = AV14WS_eFactura_ConsultasConsultaCFERecibidos.ToXml(false, true, "ConsultaCFERecibidos", "http://dgi.gub.uy");
          new calldgiwebserviceconsulta(context ).execute(  AV8EmpresaId,  "CFERECIBIDOS",  AV19WS_EfacturaData, out  AV20WS_EfacturaDataResult, out  AV21errormsg, out  AV22error) ;
          AV9WS_eFactura_ConsultasDatosCFE.FromXml(AV20WS_EfacturaDataResult.gxTpr_Xmldata, "");
@@ -154,8 +151,6 @@ namespace GeneXus.Programs {
 
       public override void initialize( )
       {
-         AV15Fecha = DateTime.MinValue;
-         scmdbuf = "";
          P00852_A169EmpresaRUC = new long[1] ;
          P00852_A1EmpresaId = new long[1] ;
          P00852_A171EmpresaComienzoFacturacion = new DateTime[] {DateTime.MinValue} ;
@@ -164,7 +159,6 @@ namespace GeneXus.Programs {
          AV16fechaDesdeStr = "";
          AV14WS_eFactura_ConsultasConsultaCFERecibidos = new SdtWS_eFactura_ConsultasConsultaCFERecibidos(context);
          Gx_date = DateTime.MinValue;
-         GXt_dtime1 = (DateTime)(DateTime.MinValue);
          AV19WS_EfacturaData = new SdtWS_eFacturaData(context);
          AV20WS_EfacturaDataResult = new SdtWS_eFacturaData(context);
          AV21errormsg = "";
@@ -188,9 +182,6 @@ namespace GeneXus.Programs {
       private long A169EmpresaRUC ;
       private long A1EmpresaId ;
       private long AV8EmpresaId ;
-      private String scmdbuf ;
-      private DateTime GXt_dtime1 ;
-      private DateTime AV15Fecha ;
       private DateTime A171EmpresaComienzoFacturacion ;
       private DateTime AV13EmpresaComienzoFacturacion ;
       private DateTime Gx_date ;

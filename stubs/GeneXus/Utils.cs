@@ -86,7 +86,6 @@ public static class StringUtil
 public static class DateTimeUtil
 {
    public static DateTime Today(IGxContext context) => DateTime.Today;
-   public static DateTime ServerDate(IGxContext context, string dataStore) => DateTime.Today;
    public static DateTime ResetTime(DateTime date) => date.Date;
    public static DateTime DAdd(DateTime date, int days) => date.AddDays(days);
 }
