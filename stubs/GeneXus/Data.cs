@@ -3,6 +3,7 @@
 // transaction per context begun at first use. Status 0: a row or done; 101: no more rows; 1: duplicate.
 using GeneXus.Application;
 using Microsoft.Data.Sqlite;
+using SQLitePCL;
 
 namespace GeneXus.Data.NTier;
 
@@ -134,7 +135,7 @@ public class DataStoreProvider(IGxContext context, IDataStoreHelper helper, obje
          c.Command.ExecuteNonQuery();
          c.Status = 0;
       }
-      catch (SqliteException e) when (e.SqliteExtendedErrorCode is 1555 or 2067)
+      catch (SqliteException e) when (e.SqliteExtendedErrorCode is raw.SQLITE_CONSTRAINT_PRIMARYKEY or raw.SQLITE_CONSTRAINT_UNIQUE)
       {
          c.Status = 1;
       }
